@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Renbedor.DevTools.Classes.External;
 using Renbedor.DevTools.Classes.External.Util;
-using Renbedor.DevTools.Classes.External.Util.Enums;
 using Renbedor.DevTools.Classes.Menu;
 using Renbedor.DevTools.Classes.Util;
 

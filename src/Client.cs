@@ -110,7 +110,8 @@ namespace Renbedor.DevTools.Classes
 			{
 				using (var client = new HttpClient())
 				{
-					var resp = await client.GetAsync("https://api.devtools-updates.example/rdr3-devtools/version/?current=" + CurrentVersion);
+					// DEVTOOLS_VERSION_URL, where set, points the check at another server.
+					var resp = await client.GetAsync((Environment.GetEnvironmentVariable("DEVTOOLS_VERSION_URL") ?? "https://api.devtools-updates.example/rdr3-devtools/version/") + "?current=" + CurrentVersion);
 					var str  = await resp.Content.ReadAsStringAsync();
 
 					// A body longer than 16 characters is treated as something other than a

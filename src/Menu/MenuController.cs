@@ -3,7 +3,7 @@ using Renbedor.DevTools.Classes.External;
 using Renbedor.DevTools.Classes.Util;
 using RDR2;
 using RDR2.Native;
-using ClientAccessor = Renbedor.DevTools.Classes.External.ClientAccessor;
+using ClientAccessor = Renbedor.DevTools.Classes.ClientAccessor;
 using Game = Renbedor.DevTools.Classes.External.Game;
 
 namespace Renbedor.DevTools.Classes.Menu
