@@ -7,7 +7,9 @@ using System.Threading;
 using System.Windows.Forms;
 using RDR2.Native;
 using Renbedor.DevTools.Classes;
+using Renbedor.DevTools.Classes.External;
 using Xunit;
+using Control = Renbedor.DevTools.Classes.External.Control;
 
 // The stand-in's state is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -70,6 +72,30 @@ namespace DevTools.Tests
 				Press(Keys.Down);
 			Assert.StartsWith(label, menu.CurrentItem.Label);
 		}
+
+		/// <summary>
+		/// Steps the spinner at the end of the path one to the right (Disabled to Enabled), then closes
+		/// the menu.
+		/// </summary>
+		protected void Switch(params string[] path)
+		{
+			Open(path.Take(path.Length - 1).ToArray());
+			Highlight(path.Last());
+			Press(Keys.Right);
+			CloseMenu();
+		}
+
+		protected void CloseMenu()
+		{
+			while (Client.Menus.CurrentMenu != null)
+				Press(Keys.Back);
+		}
+
+		/// <summary>
+		/// The control native answers true for these controls only.
+		/// </summary>
+		protected void Hold(Hash hash, params Control[] controls) =>
+			Function.Answers[hash] = args => controls.Contains((Control)(uint)args[1]);
 
 		protected void ClearCalls() => Function.Calls.Clear();
 
