@@ -74,7 +74,7 @@ namespace Renbedor.DevTools.Classes
             foreach (var hash in modelHashes.OrderBy(p => $"{p}"))
                 modelItems.Add(new MenuItemSelectModel(client, model, hash, ++modelPosition, modelCount));
 
-            model.AddRange(modelItems);
+            modelItems.ForEach(model.Add);
 
             var modelMenu = new MenuItemSubMenu(client, PlayerMenu, model)
             {
