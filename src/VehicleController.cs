@@ -109,7 +109,8 @@ namespace Renbedor.DevTools.Classes
                 ExtraId = extraId;
                 Toggle = (state) =>
                 {
-                    Function.Call(Hash.SET_VEHICLE_EXTRA, Game.PlayerPed.CurrentVehicle.Handle, ExtraId, state);
+                    // The native's third argument disables the extra, so Enabled passes false.
+                    Function.Call(Hash.SET_VEHICLE_EXTRA, Game.PlayerPed.CurrentVehicle.Handle, ExtraId, !state);
                     return Task.FromResult(0);
                 };
             }
