@@ -29,8 +29,7 @@ namespace DevTools.Tests
 			Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 			Function.Reset();
 			// The version check goes to a closed port here unless a test serves it.
-			if (Environment.GetEnvironmentVariable("DEVTOOLS_VERSION_URL") == null)
-				Environment.SetEnvironmentVariable("DEVTOOLS_VERSION_URL", "http://127.0.0.1:9/");
+			Environment.SetEnvironmentVariable("DEVTOOLS_VERSION_URL", "http://127.0.0.1:9/");
 			Console.SetOut(TextWriter.Synchronized(_log));
 		}
 
