@@ -26,7 +26,7 @@ namespace Renbedor.DevTools.Classes.External
         public void MarkAsNoLongerNeeded() => Function.Call(RDR2.Native.Hash.SET_MODEL_AS_NO_LONGER_NEEDED, Hash);
 
         /// <summary>
-        /// Requests the model and waits, a frame at a time, until it has loaded. False once the timeout,
+        /// Requests the model and waits, 10 ms at a time, until it has loaded. False once the timeout,
         /// in milliseconds, has passed.
         /// </summary>
         internal bool Load(int timeout = 1000)

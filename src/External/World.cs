@@ -83,7 +83,7 @@ namespace Renbedor.DevTools.Classes.External
         }
 
         public static void CreatePickup(PickupType type, Vector3 position) =>
-            Function.Call<int>(Hash.CREATE_PICKUP, (uint)type, position.X, position.Y, position.Z, 0, 0, false, 0, 0, 0f, 0);
+            Function.Call(Hash.CREATE_PICKUP, (uint)type, position.X, position.Y, position.Z, 0, 0, false, 0, 0, 0f, 0);
 
         public static WeatherType CurrentWeather {
             set => Function.Call(Hash._SET_WEATHER_TYPE, (uint)value, true, true, false, 0f, false);
