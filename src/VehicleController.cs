@@ -48,6 +48,8 @@ namespace Renbedor.DevTools.Classes
                 {
                     extra.Value.SelectedIndex = Function.Call<bool>(Hash.IS_VEHICLE_EXTRA_TURNED_ON, Game.PlayerPed.CurrentVehicle.Handle, extra.Key) ? 1 : 0;
                 }
+                // Highlights the first extra shown.
+                extraMenu.CurrentIndex = 0;
                 return Task.FromResult(0);
             };
             extraMenu.AddRange(Extras.Values.ToList());

@@ -207,27 +207,21 @@ namespace Renbedor.DevTools.Classes
         {
             public override string Detail => $"{World.CurrentDay:00}/{World.CurrentMonth:00}/{World.CurrentYear:0000}";
 
-            /// <summary>
-            /// Encodes the date as a day count in which every month has 31 days and every year has
-            /// 12 × 31 = 372 days. Left and Right shift this count by one and decode it back.
-            /// </summary>
-            private int TotalDays => World.CurrentDay - 1 + (World.CurrentMonth - 1) * 31 + World.CurrentYear * 372;
+            private DateTime Date => new DateTime(World.CurrentYear, World.CurrentMonth, World.CurrentDay);
 
             public MenuItemDate(Client client, Menu.Menu parent) : base(client, parent)
             {
                 Label = "Current Date";
+                // Left and Right step one calendar day back or forward.
                 Left += async () =>
                 {
-                    int totalDays = TotalDays - 1;
-                    World.SetClockDate(totalDays % 31 + 1, 1 + (int) Math.Floor(totalDays / 31f) % 12, (int) Math.Floor(totalDays / 372f));
+                    var date = Date.AddDays(-1);
+                    World.SetClockDate(date.Day, date.Month, date.Year);
                 };
                 Right += async () =>
                 {
-                    // For example, 31/12/1899 gives 30 + 11·31 + 1899·372 = 706799. Adding one
-                    // gives 706800, which decodes to day 706800 % 31 + 1 = 1, month 22800 % 12 + 1
-                    // = 1 and year 706800 / 372 = 1900.
-                    int totalDays = TotalDays + 1;
-                    World.SetClockDate(totalDays % 31 + 1, 1 + (int)Math.Floor(totalDays / 31f) % 12, (int)Math.Floor(totalDays / 372f));
+                    var date = Date.AddDays(1);
+                    World.SetClockDate(date.Day, date.Month, date.Year);
                 };
             }
         }

@@ -77,24 +77,25 @@ namespace DevTools.Tests
 		}
 
 		[Fact]
-		public void CurrentDateStepsOneDayAcrossMonthAndYearEnds()
+		public void CurrentDateStepsOneCalendarDay()
 		{
-			Answer(Hash.GET_CLOCK_DAY_OF_MONTH, 31);
-			Answer(Hash.GET_CLOCK_MONTH, 11);
-			Answer(Hash.GET_CLOCK_YEAR, 1899);
 			Open("World Menu", "Time Menu");
 			Highlight("Current Date");
-			Assert.Equal("31/12/1899", Client.Menus.CurrentMenu.CurrentItem.Detail);
-			Press(Keys.Right);
-
-			Answer(Hash.GET_CLOCK_DAY_OF_MONTH, 1);
-			Answer(Hash.GET_CLOCK_MONTH, 0);
-			Answer(Hash.GET_CLOCK_YEAR, 1900);
-			Press(Keys.Left);
-
-			Answer(Hash.GET_CLOCK_DAY_OF_MONTH, 31);
-			Press(Keys.Right);
-			Assert.Equal(new[] { "1 0 1900", "31 11 1899", "1 1 1900" }, CallsTo(Hash.SET_CLOCK_DATE).Select(args => string.Join(" ", args)));
+			// The game's date (its month counted from 0), the key, and the date it is set to.
+			var steps = new[]
+			{
+				"31 11 1899 Right 1 0 1900", "1 0 1900 Left 31 11 1899", "28 1 1900 Right 1 2 1900", "1 2 1900 Left 28 1 1900",
+				"28 1 1904 Right 29 1 1904", "30 3 1900 Right 1 4 1900"
+			};
+			foreach (var step in steps.Select(step => step.Split(' ')))
+			{
+				Answer(Hash.GET_CLOCK_DAY_OF_MONTH, int.Parse(step[0]));
+				Answer(Hash.GET_CLOCK_MONTH, int.Parse(step[1]));
+				Answer(Hash.GET_CLOCK_YEAR, int.Parse(step[2]));
+				Press((Keys)Enum.Parse(typeof(Keys), step[3]));
+			}
+			Assert.Equal("30/04/1900", Client.Menus.CurrentMenu.CurrentItem.Detail);
+			Assert.Equal(steps.Select(step => string.Join(" ", step.Split(' ').Skip(4))), CallsTo(Hash.SET_CLOCK_DATE).Select(args => string.Join(" ", args)));
 		}
 
 		[Fact]
@@ -173,8 +174,8 @@ namespace DevTools.Tests
 		public void VehicleMenuRepairsCleansAndSwitchesTheVehiclesExtras()
 		{
 			Answer(Hash.GET_VEHICLE_PED_IS_IN, 33);
-			Function.Answers[Hash.DOES_EXTRA_EXIST] = args => (int)args[1] == 1 || (int)args[1] == 3;
-			Function.Answers[Hash.IS_VEHICLE_EXTRA_TURNED_ON] = args => (int)args[1] == 3;
+			Function.Answers[Hash.DOES_EXTRA_EXIST] = args => new[] { 2, 5, 7 }.Contains((int)args[1]);
+			Function.Answers[Hash.IS_VEHICLE_EXTRA_TURNED_ON] = args => (int)args[1] == 5;
 			Open("Vehicle Menu");
 			Highlight("Repair Vehicle");
 			Press(Keys.Return);
@@ -188,13 +189,12 @@ namespace DevTools.Tests
 			Open("Vehicle Extras");
 			var extras = Client.Menus.CurrentMenu;
 			Assert.Equal("Vehicle Extras", extras.Title);
-			Assert.Equal(new[] { "Extra #1 ← Disabled →", "Extra #3 ← Enabled →" },
+			Assert.Equal(new[] { "Extra #2 ← Disabled →", "Extra #5 ← Enabled →", "Extra #7 ← Disabled →" },
 				extras.Where(item => item.IsVisible).Select(item => $"{item.Label} {item.Detail}"));
-			Highlight("Extra #1");
+			Press(Keys.Right, Keys.Down);
+			Assert.Equal("Extra #5", extras.CurrentItem.Label);
 			Press(Keys.Right);
-			Highlight("Extra #3");
-			Press(Keys.Right);
-			Assert.Equal(new[] { "33 1 False", "33 3 True" }, CallsTo(Hash.SET_VEHICLE_EXTRA).Select(args => string.Join(" ", args)));
+			Assert.Equal(new[] { "33 2 False", "33 5 True" }, CallsTo(Hash.SET_VEHICLE_EXTRA).Select(args => string.Join(" ", args)));
 		}
 
 		[Fact]
