@@ -12,8 +12,8 @@ using Control = Renbedor.DevTools.Classes.External.Control;
 namespace Renbedor.DevTools.Classes
 {
 	/// <summary>
-	/// Logs control presses and non-zero control normals to the console while either menu toggle is
-	/// on.
+	/// Logs control presses to the console while the key listener is on, and non-zero control normals
+	/// while the normals listener is on.
 	/// </summary>
 	public class ControlListener : ClientAccessor
 	{
@@ -108,12 +108,12 @@ namespace Renbedor.DevTools.Classes
 					}
 				}
 
-				if (keysPressed.Any())
+				if (IsEnabled && keysPressed.Any())
 				{
 					Log.Info($"Pressed {keysPressed.Count} Keys: [{string.Join(", ", keysPressed)}]");
 				}
 
-				if (keysPressed2.Any())
+				if (IsEnabled && keysPressed2.Any())
 				{
 					Log.Info($"Pressed {keysPressed2.Count} Enabled* Keys: [{string.Join(", ", keysPressed2)}]");
 				}

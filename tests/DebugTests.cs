@@ -283,21 +283,21 @@ namespace DevTools.Tests
 		[Fact]
 		public void KeyListenersLogPressedControlsAndNormalsWhileEnabled()
 		{
-			Hold(Hash.IS_DISABLED_CONTROL_JUST_PRESSED, Control.Attack);
-			Hold(Hash.IS_CONTROL_JUST_PRESSED, Control.Attack, Control.Sprint);
+			Hold(Hash.IS_DISABLED_CONTROL_JUST_PRESSED, Control.Jump);
+			Hold(Hash.IS_CONTROL_JUST_PRESSED, Control.Jump, Control.Sprint);
 			Function.Answers[Hash.GET_DISABLED_CONTROL_NORMAL] = args => (Control)(uint)args[1] == Control.LookLr ? 0.5f : 0f;
 			Tick();
-			Assert.DoesNotContain("Pressed", Log);
-
-			Switch("Debug Menu", "Key Listener (Console)");
-			Tick();
-			Assert.Contains("[INFO] Pressed 1 Keys: [Attack]", Log);
-			Assert.Contains("[INFO] Pressed 1 Enabled* Keys: [Sprint]", Log);
-			Assert.DoesNotContain("Control Normals", Log);
+			Assert.DoesNotContain("[INFO] Control", Log);
 
 			Switch("Debug Menu", "Normals Listener (Console)");
 			Tick();
 			Assert.Contains("[INFO] Control Normals: [LookLr, 0.500]", Log);
+			Assert.DoesNotContain("Pressed", Log);
+
+			Switch("Debug Menu", "Key Listener (Console)");
+			Tick();
+			Assert.Contains("[INFO] Pressed 1 Keys: [Jump]", Log);
+			Assert.Contains("[INFO] Pressed 1 Enabled* Keys: [Sprint]", Log);
 		}
 
 		private Control[] Disabled() => CallsTo(Hash.DISABLE_CONTROL_ACTION).Select(args => (Control)(uint)args[1]).ToArray();
