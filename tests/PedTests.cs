@@ -15,18 +15,21 @@ namespace DevTools.Tests
 		{
 			Open("Ped Menu", "Horse Menu");
 			var horses = Client.Menus.CurrentMenu;
-			Assert.Equal(8, horses.Count);
-			Assert.All(horses, item => Assert.Contains("Horse", item.Label));
-			Assert.Equal("[1/8]", horses.CurrentItem.Description);
+			Assert.Equal(129, horses.Count);
+			Assert.All(horses, item => Assert.Contains("horse", item.Label.ToLower()));
+			Assert.Equal("[1/129]", horses.CurrentItem.Description);
 			Press(Keys.Back);
 			Open("Animal Menu");
-			Assert.Equal(new[] { "ACAlligator01", "ACBear01", "ACBuck01", "ACCougar01", "ACCow", "ACCoyote01", "ACDeer01", "ACFox01" },
-				Client.Menus.CurrentMenu.Select(item => item.Label).OrderBy(label => label));
+			var animals = Client.Menus.CurrentMenu;
+			Assert.Equal(145, animals.Count);
+			Assert.All(animals, item => Assert.StartsWith("AC", item.Label));
+			Assert.Contains(animals, item => item.Label == "ACWolf");
 			Press(Keys.Back);
 			Open("Human Menu");
 			var humans = Client.Menus.CurrentMenu;
-			Assert.Equal(10, humans.Count);
+			Assert.Equal(1692 - 129 - 145, humans.Count);
 			Assert.Contains(humans, item => item.Label == "PlayerZero");
+			Assert.DoesNotContain(humans, item => item.Label.StartsWith("AC"));
 
 			Answer(Hash.GET_OFFSET_FROM_ENTITY_IN_WORLD_COORDS, new Vector3(5f, 6f, 7f));
 			Answer(Hash.GET_ENTITY_HEADING, 45f);
@@ -36,6 +39,10 @@ namespace DevTools.Tests
 			var spawned = (uint)(PedHash)System.Enum.Parse(typeof(PedHash), humans.CurrentItem.Label);
 			Assert.Equal(new object[] { spawned, 5f, 6f, 7f, 45f }, CallsTo(Hash.CREATE_PED).Single().Take(5));
 			Assert.Equal(new object[] { spawned }, CallsTo(Hash.SET_MODEL_AS_NO_LONGER_NEEDED).Single());
+			// The new ped wears an outfit before its model is released.
+			var spawnSteps = new[] { Hash.CREATE_PED, Hash._SET_RANDOM_OUTFIT_VARIATION, Hash.SET_MODEL_AS_NO_LONGER_NEEDED };
+			Assert.Equal(spawnSteps, Function.Calls.Select(call => call.Hash).Where(spawnSteps.Contains).ToArray());
+			Assert.Equal(new object[] { 101, true }, CallsTo(Hash._SET_RANDOM_OUTFIT_VARIATION).Single());
 
 			Press(Keys.Back);
 			Highlight("Outfit");
@@ -52,15 +59,16 @@ namespace DevTools.Tests
 			Open("Ped Menu", "Human Menu");
 			var humans = Client.Menus.CurrentMenu;
 			Press(Keys.Right);
-			Assert.Equal(1, humans.CurrentIndex);
+			Assert.Equal(11, humans.CurrentIndex);
 			Press(Keys.Left);
 			Assert.Equal(0, humans.CurrentIndex);
 			Press(Keys.Left);
-			Assert.Equal(9, humans.CurrentIndex);
+			Assert.Equal(humans.Count - 1, humans.CurrentIndex);
 
 			Answer(Hash.HAS_MODEL_LOADED, false);
 			Press(Keys.Return);
 			Assert.Empty(CallsTo(Hash.CREATE_PED));
+			Assert.Empty(CallsTo(Hash._SET_RANDOM_OUTFIT_VARIATION));
 			Press(Keys.Back);
 			Highlight("Outfit");
 			Press(Keys.Right);
@@ -99,9 +107,9 @@ namespace DevTools.Tests
 		{
 			Open("Pickup Menu");
 			var pickups = Client.Menus.CurrentMenu;
-			Assert.Equal(new[] { "AmmoArrow", "AmmoPistol", "AmmoRepeater" }, pickups.Take(3).Select(item => item.Label));
-			Assert.Equal("WeaponThrownDynamite", pickups.Last().Label);
-			Assert.Equal("[1/12] 0xED1D97D9", pickups.CurrentItem.Description);
+			Assert.Equal(new[] { "AmmoArrow", "AmmoArrowConfusion", "AmmoArrowDisorient" }, pickups.Take(3).Select(item => item.Label));
+			Assert.Equal("WeaponThrownTomahawkMp", pickups.Last().Label);
+			Assert.Equal("[1/133] 0xED1D97D9", pickups.CurrentItem.Description);
 
 			Answer(Hash.GET_OFFSET_FROM_ENTITY_IN_WORLD_COORDS, new Vector3(5f, 6f, 7f));
 			ClearCalls();

@@ -40,25 +40,24 @@ namespace DevTools.Tests
 		{
 			Open("Player Menu", "Change Ped Model");
 			var menu = Client.Menus.CurrentMenu;
-			var names = Enum.GetNames(typeof(PedHash)).OrderBy(name => name).ToArray();
-			Assert.Equal(names, menu.Select(item => item.Label));
-			Assert.Equal("[1/26] - 0x8F361781", menu.CurrentItem.Description);
+			Assert.Equal(Enum.GetValues(typeof(PedHash)).Cast<PedHash>().Select(hash => $"{hash}").OrderBy(name => name), menu.Select(item => item.Label));
+			Assert.Equal("[1/1,692] - 0x8F361781", menu.CurrentItem.Description);
 
 			ClearCalls();
 			Press(Keys.Down);
 			Assert.Equal(new object[] { (uint)PedHash.ACAlligator01 }, CallsTo(Hash.SET_MODEL_AS_NO_LONGER_NEEDED).Single());
-			Assert.Equal(new object[] { (uint)PedHash.ACBear01, false }, CallsTo(Hash.REQUEST_MODEL).Single());
+			Assert.Equal(new object[] { (uint)PedHash.ACAlligator02, false }, CallsTo(Hash.REQUEST_MODEL).Single());
 
 			ClearCalls();
 			Press(Keys.Return);
-			Assert.Equal(new object[] { 0, (uint)PedHash.ACBear01, false }, CallsTo(Hash.SET_PLAYER_MODEL).Single());
-			Assert.Contains("[INFO] Changing Ped Model to ACBear01 (0xBCFD0E7F) was successful.", Log);
+			Assert.Equal(new object[] { 0, (uint)PedHash.ACAlligator02, false }, CallsTo(Hash.SET_PLAYER_MODEL).Single());
+			Assert.Contains("[INFO] Changing Ped Model to ACAlligator02 (0xA0B33A7B) was successful.", Log);
 
 			Answer(Hash.HAS_MODEL_LOADED, false);
 			ClearCalls();
 			Press(Keys.Return);
 			Assert.Empty(CallsTo(Hash.SET_PLAYER_MODEL));
-			Assert.Contains("[INFO] Changing Ped Model to ACBear01 (0xBCFD0E7F) was unsuccessful.", Log);
+			Assert.Contains("[INFO] Changing Ped Model to ACAlligator02 (0xA0B33A7B) was unsuccessful.", Log);
 
 			Press(Keys.Right);
 			Assert.Equal(12, menu.CurrentIndex);
@@ -116,20 +115,22 @@ namespace DevTools.Tests
 		[Fact]
 		public void WeaponsMenuGivesAndRemovesWeaponsAndFollowsTheInventory()
 		{
+			var animals = new[] { WeaponHash.Animal, WeaponHash.Horse, WeaponHash.Bear };
+			var noAmmo = new[] { WeaponHash.Unarmed, WeaponHash.MeleeKnife, WeaponHash.Lasso };
 			Function.Answers[Hash.GET_WEAPONTYPE_GROUP] = args =>
-				new[] { WeaponHash.Animal, WeaponHash.Horse, WeaponHash.Bear }.Contains((WeaponHash)(uint)args[0]) ? (uint)WeaponGroup.Animal : (uint)WeaponGroup.Revolver;
+				animals.Contains((WeaponHash)(uint)args[0]) ? (uint)WeaponGroup.Animal : (uint)WeaponGroup.Revolver;
 			Function.Answers[Hash.GET_PED_AMMO_TYPE_FROM_WEAPON] = args =>
-				new[] { WeaponHash.Unarmed, WeaponHash.MeleeKnife, WeaponHash.Lasso }.Contains((WeaponHash)(uint)args[1]) ? 0u : 0x64356159u;
+				noAmmo.Contains((WeaponHash)(uint)args[1]) ? 0u : 0x64356159u;
 			Open("Player Menu", "Weapons Menu");
 			var menu = Client.Menus.CurrentMenu;
-			Assert.Equal(new[] { "Infinite Ammo", "RevolverCattleman", "ShotgunPump", "RifleBoltaction", "PistolMauser", "Bow", "RepeaterCarbine" },
+			Assert.Equal(new[] { "Infinite Ammo" }.Concat(Enum.GetValues(typeof(WeaponHash)).Cast<WeaponHash>().Except(animals.Concat(noAmmo)).Select(weapon => $"{weapon}")),
 				menu.Select(item => item.Label));
 
 			ClearCalls();
-			Highlight("Bow");
+			Highlight("RepeaterHenry");
 			Press(Keys.Right);
 			Assert.Empty(CallsTo(Hash.REMOVE_WEAPON_FROM_PED));
-			Assert.Equal(new object[] { 1, (uint)WeaponHash.Bow, 100, true }, CallsTo(Hash._GIVE_WEAPON_TO_PED_2).Single().Take(4));
+			Assert.Equal(new object[] { 1, (uint)WeaponHash.RepeaterHenry, 100, true }, CallsTo(Hash._GIVE_WEAPON_TO_PED_2).Single().Take(4));
 
 			Answer(Hash.HAS_PED_GOT_WEAPON, true);
 			ClearCalls();

@@ -64,6 +64,9 @@ namespace Renbedor.DevTools.Classes.External
             var handle = model.Load()
                 ? Function.Call<int>(Hash.CREATE_PED, model.Hash, position.X, position.Y, position.Z, heading, false, true, false, false)
                 : 0;
+            // The game draws a new ped only once it wears an outfit.
+            if (handle != 0)
+                Function.Call(Hash._SET_RANDOM_OUTFIT_VARIATION, handle, true);
             model.MarkAsNoLongerNeeded();
             return Task.FromResult(handle == 0 ? null : new Ped(handle));
         }
