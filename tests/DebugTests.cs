@@ -283,7 +283,7 @@ namespace DevTools.Tests
 		[Fact]
 		public void KeyListenersLogPressedControlsAndNormalsWhileEnabled()
 		{
-			Hold(Hash.IS_DISABLED_CONTROL_JUST_PRESSED, Control.Jump);
+			Hold(Hash.IS_DISABLED_CONTROL_JUST_PRESSED, Control.InputMoveUpOnly, Control.Jump);
 			Hold(Hash.IS_CONTROL_JUST_PRESSED, Control.Jump, Control.Sprint);
 			Function.Answers[Hash.GET_DISABLED_CONTROL_NORMAL] = args => (Control)(uint)args[1] == Control.LookLr ? 0.5f : 0f;
 			Tick();
@@ -296,7 +296,7 @@ namespace DevTools.Tests
 
 			Switch("Debug Menu", "Key Listener (Console)");
 			Tick();
-			Assert.Contains("[INFO] Pressed 1 Keys: [Jump]", Log);
+			Assert.Contains("[INFO] Pressed 2 Keys: [InputMoveUpOnly, Jump]", Log);
 			Assert.Contains("[INFO] Pressed 1 Enabled* Keys: [Sprint]", Log);
 		}
 

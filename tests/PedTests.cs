@@ -27,7 +27,7 @@ namespace DevTools.Tests
 			Press(Keys.Back);
 			Open("Human Menu");
 			var humans = Client.Menus.CurrentMenu;
-			Assert.Equal(1692 - 129 - 145, humans.Count);
+			Assert.Equal(1691 - 129 - 145, humans.Count);
 			Assert.Contains(humans, item => item.Label == "PlayerZero");
 			Assert.DoesNotContain(humans, item => item.Label.StartsWith("AC"));
 

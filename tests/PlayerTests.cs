@@ -41,7 +41,7 @@ namespace DevTools.Tests
 			Open("Player Menu", "Change Ped Model");
 			var menu = Client.Menus.CurrentMenu;
 			Assert.Equal(Enum.GetValues(typeof(PedHash)).Cast<PedHash>().Select(hash => $"{hash}").OrderBy(name => name), menu.Select(item => item.Label));
-			Assert.Equal("[1/1,692] - 0x8F361781", menu.CurrentItem.Description);
+			Assert.Equal("[1/1,691] - 0x8F361781", menu.CurrentItem.Description);
 
 			ClearCalls();
 			Press(Keys.Down);

@@ -680,7 +680,6 @@ namespace Renbedor.DevTools.Classes.External
         CSMPMOONSHINER = 0x65C51599,
         CSMPMRADLER = 0xA3261C0D,
         CSMPOLDMANJONES = 0xE87FE55D,
-        CSMPOldmanJones = 0xE87FE55D,
         CSMPREVENGEMARSHALL = 0x4549CCA0,
         CSMPSAMSONFINCH = 0xE757DE29,
         CSMPSHAKY = 0x9A3713AD,
