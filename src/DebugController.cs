@@ -71,6 +71,7 @@ namespace Renbedor.DevTools.Classes
 				Toggle = async (state) =>
 				{
 					DisplayCrosshair = state;
+					if (!state) CurrentEntity = null;
 				}
 			};
 

@@ -37,6 +37,11 @@ namespace DevTools.Tests
 
 			Press(Keys.Return);
 			Assert.Equal("Player Menu", Client.Menus.CurrentMenu.Title);
+			// A title over 24 characters is drawn smaller: 28 characters at half the usual 0.666666.
+			Client.Menus.CurrentMenu.Title = "Player Menu for This Session";
+			ClearCalls();
+			Tick();
+			Assert.Equal(0.333333f, (float)CallsTo(Hash.SET_TEXT_SCALE)[0][0], 5);
 
 			ClearCalls();
 			Press(Keys.Back);

@@ -22,9 +22,9 @@ namespace Renbedor.DevTools.Classes.External
         }
 
         public string Label {
-            // The name is passed as a game-created literal string rather than a managed string.
+            // The name is passed as a game-created literal string, read back whole as UiHelper.DrawText does.
             set => Function.Call(Hash._SET_BLIP_NAME_FROM_PLAYER_STRING, Handle, Function
-                .Call<int>(Hash._CREATE_VAR_STRING, 10, "LITERAL_STRING", value));
+                .Call<string>(Hash._CREATE_VAR_STRING, 10, "LITERAL_STRING", value));
         }
 
         public bool IsFlashing {

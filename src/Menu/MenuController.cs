@@ -168,7 +168,7 @@ namespace Renbedor.DevTools.Classes.Menu
 
             var title = CurrentMenu.Title;
             var titleScale = 0.666666f;
-            if (title.Length > 24) titleScale -= titleScale / 3 * ((16 - title.Length) / 8f);
+            if (title.Length > 24) titleScale -= titleScale / 3 * ((title.Length - 16) / 8f);
             UiHelper.DrawText(title, MenuCenterX, TitleY, titleScale, UiHelper.White, true);
 
             {
