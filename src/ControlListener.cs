@@ -78,7 +78,7 @@ namespace Renbedor.DevTools.Classes
 				if (!IsEnabled && !IsNormalEnabled) return;
 
 				List<Control> keysPressed  = new List<Control>();
-				List<Control> keysPressed2 = new List<Control>();
+				List<Control> enabledKeysPressed = new List<Control>();
 
 				Dictionary<Control, float> disabledControlStates = new Dictionary<Control, float>();
 
@@ -94,7 +94,7 @@ namespace Renbedor.DevTools.Classes
 						// most one of the two lists for a given frame.
 						if (Game.IsEnabledControlJustPressed(2, control))
 						{
-							keysPressed2.Add(control);
+							enabledKeysPressed.Add(control);
 						}
 					}
 
@@ -113,9 +113,9 @@ namespace Renbedor.DevTools.Classes
 					Log.Info($"Pressed {keysPressed.Count} Keys: [{string.Join(", ", keysPressed)}]");
 				}
 
-				if (IsEnabled && keysPressed2.Any())
+				if (IsEnabled && enabledKeysPressed.Any())
 				{
-					Log.Info($"Pressed {keysPressed2.Count} Enabled* Keys: [{string.Join(", ", keysPressed2)}]");
+					Log.Info($"Pressed {enabledKeysPressed.Count} Enabled* Keys: [{string.Join(", ", enabledKeysPressed)}]");
 				}
 
 				if (IsNormalEnabled)

@@ -200,12 +200,12 @@ namespace Renbedor.DevTools.Classes
 				// row of padding and is centred on the text block.
 				UiHelper.DrawRect(new Vector2((left + (width / 2)), top + 0.022222223f * lineCount / 2), new Vector2(width, 0.022222223f * (lineCount + 1)), BgColor);
 
-				foreach (string lyne in lines)
+				foreach (string line in lines)
 				{
 					// Empty strings are spacer lines: nothing is drawn, but top still advances.
-					if (!string.IsNullOrEmpty(lyne))
+					if (!string.IsNullOrEmpty(line))
 					{
-						UiHelper.DrawText(lyne, left + 0.01f, top, 0.3f, UiHelper.White, false, true);
+						UiHelper.DrawText(line, left + 0.01f, top, 0.3f, UiHelper.White, false, true);
 					}
 					top += 0.022222223f;
 				}
