@@ -106,8 +106,7 @@ namespace Renbedor.DevTools.Classes.Menu
                     // The non-short-circuit & makes idx++ run for every visible item, including
                     // those before the window. The counter is not reset if the returned sequence
                     // is enumerated again.
-                    bool ret = idx >= _viewportMin & idx++ <= _viewportMax;
-                    return ret;
+                    return idx >= _viewportMin & idx++ <= _viewportMax;
                 }
                 return false;
             });

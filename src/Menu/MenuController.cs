@@ -47,7 +47,7 @@ namespace Renbedor.DevTools.Classes.Menu
                     Function.Call(Hash.PLAY_SOUND_FRONTEND, "INFO_HIDE", "Ledger_Sounds", true);
                     UiHelper.LoadTxd("menu_textures", 3000);
                     UiHelper.LoadTxd("boot_flow", 3000);
-                    _hideDisplayUntil = DateTime.UtcNow.AddSeconds(0.30000001192092896);
+                    _hideDisplayUntil = DateTime.UtcNow.AddSeconds(0.3);
 
                     Function.Call(Hash.DISPLAY_RADAR, false);
                 }
@@ -146,7 +146,7 @@ namespace Renbedor.DevTools.Classes.Menu
                 Math.Min(
                     Math.Max(DateTime.UtcNow < _hideDisplayUntil
                             ? 1f - (float)(_hideDisplayUntil - DateTime.UtcNow).TotalMilliseconds / 250f
-                            : 1f, (float)0),
+                            : 1f, 0f),
                     1f);
             var bg = visibilityStartAlpha < 1
                 ? Color.FromArgb((byte)Math.Floor(visibilityStartAlpha * MenuBg.A), MenuBg)
@@ -154,7 +154,7 @@ namespace Renbedor.DevTools.Classes.Menu
 
             // The background grows in height with alpha. Dividers, title and items wait until
             // alpha reaches 1.
-            UiHelper.DrawTexture("menu_textures", "translate_bg_1a", new RDR2.Math.Vector2(MenuCenterX, 0.5f),
+            UiHelper.DrawTexture("menu_textures", "translate_bg_1a", new RDR2.Math.Vector2(MenuCenterX, MenuCenterY),
                 new RDR2.Math.Vector2(MenuWidth, MenuHeight * visibilityStartAlpha), 0f, bg);
             if (visibilityStartAlpha < 1) return;
             UiHelper.DrawTexture("menu_textures", "divider_line", new RDR2.Math.Vector2(MenuCenterX, SeperatorOneY),
